@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ModeToggle : MonoBehaviour
+{
+    [SerializeField] private Toggle toggle = null;
+    [SerializeField] private Image onSpriteRenderer = null;
+    [SerializeField] private Image offSpriteRenderer = null;
+
+    public void ChangeSprite(ResourceBundle.ModeSprite sprite, bool isPlusMode)
+    {
+        onSpriteRenderer.sprite = isPlusMode ? sprite.plusOn : sprite.normalOn;
+        offSpriteRenderer.sprite = isPlusMode ? sprite.plusOff : sprite.normalOff;
+    }
+
+    public void SwitchToggle(bool isOn) => toggle.isOn = isOn;
+    public void SetActive(bool isActive) => gameObject.SetActive(isActive);
+}

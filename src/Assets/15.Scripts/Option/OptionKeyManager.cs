@@ -1,0 +1,63 @@
+using System.Collections;
+using UnityEngine;
+
+public class OptionKeyManager : MenuWindow
+{
+    [Header("Key Setting")]
+    [SerializeField] private Animation popupAnim = null;
+    [SerializeField] private OptionKey[] keys = null;
+
+    protected void OnEnable()
+    {
+        base.OnEnable();
+        popupAnim.gameObject.SetActive(false);
+        UpdateKeyImage();
+    }
+
+    private void UpdateKeyImage()
+    {
+        for (int i = 0; i < 4; i++)
+            keys[i].UpdateKey(Setting.Instance.GetKey(KEY.Key4, i, true));
+    }
+
+    public void OnChangeKey(int keyIndex) => StartCoroutine(IEChangeKey(keyIndex));
+
+    private IEnumerator IEChangeKey(int keyIndex)
+    {
+        isLockUpdate = true;
+
+        popupAnim.gameObject.SetActive(true);
+        popupAnim.Play("PopupSideOpen");
+
+        KeyCode[] keyCodes = (KeyCode[])System.Enum.GetValues(typeof(KeyCode));
+        KeyCode selectKey = KeyCode.None;
+
+        yield return new WaitForEndOfFrame();
+
+        while(selectKey == KeyCode.None)
+        {
+            if (Input.anyKeyDown && !Input.GetKeyDown(KeyCode.Return))
+            {
+                foreach(var key in keyCodes)
+                {
+                    if(Input.GetKeyDown(key))
+                    {
+                        selectKey = key;
+                        break;
+                    }
+                }
+            }
+
+            yield return null;
+        }
+
+        if(selectKey != KeyCode.Escape)
+        {
+            Setting.Instance.SetKey(KEY.Key4, keyIndex, selectKey, true);
+            UpdateKeyImage();
+        }
+
+        popupAnim.Play("PopupSideClose");
+        isLockUpdate = false;
+    }
+}
