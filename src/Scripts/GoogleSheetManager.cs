@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using UnityEngine.Networking;
+using Lordetra;
 
 public class GoogleSheetManager : MonoBehaviour
 {

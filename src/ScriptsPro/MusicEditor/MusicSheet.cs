@@ -113,9 +113,9 @@ public class MusicSheet
     {
         string path = Paths.GetMusicFilePath(folder, fileName, "txt");
         SheetData temp = data;
-        using (StreamReader reader = new StreamReader(path))
+        try
         {
-            try
+            using (StreamReader reader = new StreamReader(path))
             {
                 string json = reader.ReadToEnd().Trim();
                 json = CryptManager.Decrypt(json);
@@ -123,12 +123,12 @@ public class MusicSheet
                 data.fileName = fileName;
                 IsChange = false;
             }
-            catch
-            {
-                Singleton<SystemPopup>.Instance.Show("시트 일기 실패!\n 경로가 잘못되었습니다. " + path);
-                data = temp;
-                return false;
-            }
+        }
+        catch
+        {
+            Singleton<SystemPopup>.Instance.Show("시트 일기 실패!\n 경로가 잘못되었습니다. " + path);
+            data = temp;
+            return false;
         }
         return true;
     }
