@@ -27,7 +27,6 @@ namespace Example
             {
                 Console.WriteLine("> " + input);
                 Run(input);
-                Host.Frame();
             }
 
             Host.Idle();
@@ -42,13 +41,16 @@ namespace Example
                 Host.Frame();
         }
 
-        /// <summary>An input: "wait", keys joined by '+', or "Object.Method[:arg]".</summary>
+        /// <summary>An input, one frame: "wait", keys joined by '+', or "Object.Method[:arg]".</summary>
         public static void Run(string input)
         {
             if (input == "wait")
                 Host.Frame();
             else if (input.Contains('.'))
+            {
                 Call(input);
+                Host.Frame();
+            }
             else
                 Host.Frame(input.Split('+').Select(Key).ToArray());
         }

@@ -20,6 +20,13 @@ namespace Example
             Audio(root.transform);
             Resources();
 
+            GameObject previewObject = Make("GearPreview", root.transform, 600f);
+            GearPreview preview = Add<GearPreview>(previewObject,
+                ("gearImage", Picture("Gear", previewObject.transform)),
+                ("characterImage", Picture("Character", previewObject.transform)),
+                ("brightnessImage", Picture("GearBrightness", previewObject.transform)),
+                ("gearTransform", previewObject.transform));
+
             GameObject window = Make("ClosetWindow", root.transform);
             var buttons = closetOptions.Select((option, i) =>
             {
@@ -28,22 +35,17 @@ namespace Example
                     ("type", option.type),
                     ("optionText", Label(option.name + "Text", button.transform)),
                     ("leftArrow", Picture(option.name + "Left", button.transform, -200f)),
-                    ("rightArrow", Picture(option.name + "Right", button.transform, 200f)));
+                    ("rightArrow", Picture(option.name + "Right", button.transform, 200f)),
+                    ("onMoveArow", Event(preview.OnUpdateCharacterShow)));
             }).ToList();
-
-            GameObject previewObject = Make("GearPreview", root.transform, 600f);
-            GearPreview preview = Add<GearPreview>(previewObject,
-                ("gearImage", Picture("Gear", previewObject.transform)),
-                ("characterImage", Picture("Character", previewObject.transform)),
-                ("brightnessImage", Picture("GearBrightness", previewObject.transform)),
-                ("gearTransform", previewObject.transform));
 
             buttons.Add(GearSelector<ClosetGearHit>("Hit", window.transform, -200f, Enumerable.Range(-1, 7).Select(i => ((SE_HIT)i).ToString())));
             UIButton skin = GearSelector<ClosetGearSkin>("Skin", window.transform, -350f, Enumerable.Range(-1, 9).Select(i => ((SKIN_MEMBER)i).ToString()));
             Set(skin, "preview", preview);
             buttons.Add(skin);
 
-            Add<MenuWindow>(window, ("buttons", buttons.ToArray()));
+            MenuWindow menu = Add<MenuWindow>(window, ("buttons", buttons.ToArray()));
+            Set(menu, "onClose", Event(() => BundlePackage.closet.Save(), menu.OnCloseForce));
             root.SetActive(true);
         }
 

@@ -15,7 +15,17 @@ namespace Program.Tests
     {
         protected readonly string data = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
 
+        /// <summary>What the stand-in printed: each clip played is a line "[audio] name".</summary>
+        protected readonly StringWriter console = new StringWriter();
+
         protected World()
+        {
+            Console.SetOut(console);
+            Restart();
+        }
+
+        /// <summary>A new run of the game on the same data folder.</summary>
+        protected void Restart()
         {
             Host.Reset(data);
             foreach (Type type in new[] { typeof(BundlePackage), typeof(Setting) })
@@ -38,14 +48,12 @@ namespace Program.Tests
         protected static void Input(params string[] inputs)
         {
             foreach (string input in inputs)
-            {
                 Example.Program.Run(input);
-                Host.Frame();
-            }
         }
 
         public void Dispose()
         {
+            Assert.Empty(Host.exceptions);
             Directory.Delete(data, true);
         }
     }
