@@ -66,10 +66,10 @@ namespace Example
 
             foreach (Component component in target.GetComponents<Component>())
             {
-                var method = component.GetType().GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (parts.Length > 1 ? 1 : 0));
+                var method = component.GetType().GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (parts.Length > 1 || m.IsStatic && m.GetParameters().FirstOrDefault()?.ParameterType.IsInstanceOfType(component) == true ? 1 : 0));
                 if (method == null) continue;
 
-                object[] arguments = parts.Length > 1 ? new[] { Convert(parts[1], method.GetParameters()[0].ParameterType) } : new object[0];
+                object[] arguments = parts.Length > 1 ? new[] { Convert(parts[1], method.GetParameters()[0].ParameterType) } : method.GetParameters().Length == 1 ? new object[] { component } : new object[0];
                 method.Invoke(component, arguments);
                 return;
             }

@@ -37,7 +37,7 @@ public class GoogleSheetManager : MonoBehaviour
         WebMessage webMsg = new WebMessage() { msg = "Upload", value = toSend };
         WWWForm formDat = new WWWForm();
         formDat.AddField("json", JsonUtility.ToJson(webMsg));
-        using (UnityWebRequest request = UnityWebRequest.Post(URL, formDat))
+        using (UnityWebRequest request = UnityWebRequest.Post(PlayerPrefs.GetString("RECORD_URL", URL), formDat))
         {
             yield return request.SendWebRequest();
         }
