@@ -5,7 +5,7 @@ using UnityEngine.Events;
 
 /// <summary>
 /// 키보드로 조작하는 버튼 창. 위아래로 버튼을 고르고, 좌우는 선택된 버튼에, Return은 제출로 보냅니다.
-/// Escape나 athorCloseKeys는 onClose를 부릅니다. 가장 나중에 열린 창만 입력을 받습니다.
+/// Escape나 athorCloseKeys는 onClose를 부릅니다. 가장 나중에 열린 창만 팝업이 없을 때 입력을 받고, 다시 맨 위가 되면 잠시 기다립니다.
 /// </summary>
 public class MenuWindow : MonoBehaviour
 {
@@ -51,14 +51,17 @@ public class MenuWindow : MonoBehaviour
 
     protected void Update()
     {
+        openedWindows.RemoveAll(window => window == null || !window.gameObject.activeInHierarchy);
+        if (openedWindows.LastOrDefault() != this || Popup.isShowing)
+            inputDelayTime = INPUT_DELAY;
+
         if (inputDelayTime > 0)
         {
             inputDelayTime -= Time.deltaTime;
             return;
         }
 
-        openedWindows.RemoveAll(window => window == null || !window.gameObject.activeInHierarchy);
-        if (isLockUpdate || !Input.anyKeyDown || openedWindows.LastOrDefault() != this) return;
+        if (isLockUpdate || !Input.anyKeyDown) return;
 
         if (Input.GetKeyDown(KeyCode.Escape) || athorCloseKeys.Any(key => Input.GetKeyDown(key)))
         {

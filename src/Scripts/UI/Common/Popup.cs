@@ -16,6 +16,12 @@ public class Popup : Singleton<Popup>
     [SerializeField]
     private TMP_Text noText = null;
 
+    private static Popup showing;
+    /// <summary>
+    /// 팝업이 떠 있는 동안 다른 창은 입력을 받지 않습니다.
+    /// </summary>
+    public static bool isShowing => showing != null && showing.panel.activeSelf;
+
     private Action<int> onAnswer;
     private int selected;
     private int showFrame;
@@ -34,6 +40,7 @@ public class Popup : Singleton<Popup>
         noText.gameObject.SetActive(no != null);
         selected = 0;
         showFrame = Time.frameCount;
+        showing = this;
 
         panel.SetActive(true);
         Windows.OpenWindow(panel);
