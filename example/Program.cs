@@ -41,10 +41,12 @@ namespace Example
                 Host.Frame();
         }
 
-        /// <summary>An input, one frame: "wait", keys joined by '+', or "Object.Method[:arg]".</summary>
+        /// <summary>An input, one frame: "wait", keys joined by '+', or "Object.Method[:arg]"; "print" prints the texts (no frame).</summary>
         public static void Run(string input)
         {
-            if (input == "wait")
+            if (input == "print")
+                PrintTexts();
+            else if (input == "wait")
                 Host.Frame();
             else if (input.Contains('.'))
             {
@@ -97,6 +99,8 @@ namespace Example
                     Console.WriteLine($"{gameObject.name}: {text.text}");
                 foreach (TMP_InputField field in gameObject.GetComponents<TMP_InputField>())
                     Console.WriteLine($"{gameObject.name}: {field.text}");
+                foreach (UnityEngine.UI.Toggle toggle in gameObject.GetComponents<UnityEngine.UI.Toggle>())
+                    Console.WriteLine($"{gameObject.name}: {(toggle.isOn ? "on" : "off")}");
             }
         }
     }
