@@ -13,8 +13,5 @@ namespace Example
             if (Environment.GetEnvironmentVariable("RECORD_URL") is string url)
                 PlayerPrefs.SetString("RECORD_URL", url);
         }
-
-        /// <summary>Only the uploader (the Main scene holds it too).</summary>
-        public static void BuildRecord() => RecordUploader(Make("Canvas").transform);
     }
 }
