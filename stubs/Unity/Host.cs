@@ -1,477 +1,359 @@
-// Stand-in for the Unity engine (the player loop, Time, Input, coroutines, scenes): a host that advances frames by hand.
+// Stand-in for the Unity engine (the player loop, Time, Input, coroutines, Animation, AudioClip, AudioSource): frames run by hand, no sound device.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+// Stand-in only, for the example and tests: runs the frames.
+public static class Host
 {
-    /// <summary>Stand-in only: drives the frame loop. Game code never calls it; the example and tests do.</summary>
-    public static partial class Host
+    public static float deltaTime = 0.1f;
+    public static Vector3 mousePosition;
+    public static bool isFocused = true, quitRequested;
+    public static readonly List<Exception> exceptions = new();
+    public static Resolution[] resolutions { get => Screen.resolutions; set => Screen.all = value; }
+
+    internal static readonly List<GameObject> objects = new();
+    internal static readonly List<Coroutine> coroutines = new();
+    internal static readonly List<(MonoBehaviour owner, string method, float time, int frame)> invokes = new();
+    internal static readonly List<AsyncOperation> pendingOps = new();
+    internal static bool inFrame, endOfFrame;
+    internal static long order;
+
+    public static IEnumerable<GameObject> Objects => objects.Where(g => !g.destroyed).ToList();
+    public static GameObject Find(string name) => Objects.FirstOrDefault(g => g.name == name);
+    internal static List<Transform> Roots() => Objects.Where(g => g.transform.parent == null).Select(g => g.transform).ToList();
+    static List<T> All<T>() where T : Component =>
+        Objects.SelectMany(g => g.components).OfType<T>().Where(c => !c.destroyed).OrderBy(c => c.order).ToList();
+    internal static void StopCoroutines(GameObject go) => coroutines.ForEach(c => c.done |= c.owner != null && c.owner.go == go);
+
+    // Drops all objects (no messages) and state; the data folder is dataPath, else $PROGRAM_DATA.
+    public static void Reset(string dataPath = null)
     {
-        /// <summary>The game time of one frame, in seconds.</summary>
-        public static float deltaTime = 0.1f;
-        /// <summary>What Input.mousePosition gives.</summary>
-        public static Vector3 mousePosition;
-        /// <summary>What Application.isFocused gives.</summary>
-        public static bool isFocused = true;
-        /// <summary>Set by Application.Quit().</summary>
-        public static bool quitRequested;
-        /// <summary>Input axes of the next frame (e.g. "Mouse ScrollWheel"); cleared after each frame.</summary>
-        public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        /// <summary>Exceptions thrown by messages, coroutines and invokes (logged, as Unity does, and kept here).</summary>
-        public static readonly List<Exception> exceptions = new List<Exception>();
+        foreach (var g in objects) { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); }
+        objects.Clear(); coroutines.Clear(); invokes.Clear(); pendingOps.Clear(); exceptions.Clear();
+        inFrame = endOfFrame = false;
+        SceneManager.Reset(); Time.Reset(); Screen.Reset(); Input.keys.Clear(); Resources.cache.Clear();
+        mousePosition = default; isFocused = true; quitRequested = false;
+        Random.rng = new();
+        Application.targetFrameRate = -1;
+        Application.SetDataPath(dataPath);
+        PlayerPrefs.prefs = null;
+    }
 
-        public static void SetAxis(string name, float value) => axes[name] = value;
-        public static Resolution[] resolutions { get => Screen.resolutions; set => Screen.resolutionsField = value; }
-        /// <summary>The data folder (Application.dataPath / persistentDataPath).</summary>
-        public static string dataPath => Application.dataPath;
+    // One frame with these keys down and held.
+    public static void Frame(params KeyCode[] pressed)
+    {
+        Input.keys = new(pressed ?? new KeyCode[0]);
+        Time.Advance(deltaTime);
+        inFrame = true; endOfFrame = false;
+        var behaviours = All<MonoBehaviour>();
+        foreach (var b in behaviours)
+            if (!b.destroyed && !b.started && b.awoken && b.isActiveAndEnabled) { b.started = true; Messages.Call(b, "Start"); }
+        foreach (var b in behaviours)
+            if (!b.destroyed && b.started && b.isActiveAndEnabled) Messages.Call(b, "Update");
 
-        internal static readonly List<GameObject> objects = new List<GameObject>();
-        internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
-        internal static readonly List<(Object obj, float time)> timedDestroys = new List<(Object, float)>();
-        internal static readonly List<AsyncOperation> pendingOps = new List<AsyncOperation>();
-        internal static bool inFrame, endOfFrame;
-        static long orderCounter;
-        internal static long NextOrder() => ++orderCounter;
+        foreach (var op in pendingOps.ToList()) op.WaitBriefly();
+        pendingOps.RemoveAll(o => o.isDone);
+        foreach (var co in coroutines.ToList()) if (co.Ready(false)) co.Step();
+        coroutines.RemoveAll(c => c.done);
 
-        internal class PendingInvoke { public MonoBehaviour owner; public string method; public float time; public int frame; }
-
-        /// <summary>Every live GameObject in creation order.</summary>
-        public static IEnumerable<GameObject> Objects => objects.Where(g => !g.destroyed).ToList();
-
-        public static GameObject Find(string name, bool includeInactive = true) =>
-            Objects.FirstOrDefault(g => g.name == name && (includeInactive || g.activeInHierarchy));
-
-        internal static List<Transform> Roots() => Objects.Where(g => g.transform.parent == null).Select(g => g.transform).ToList();
-
-        static IEnumerable<T> All<T>() where T : Component =>
-            Objects.SelectMany(g => g.components).OfType<T>().Where(c => !c.destroyed).OrderBy(c => c.order).ToList();
-
-        /// <summary>Destroys every object (no messages), clears scenes, time, input, caches and handlers.</summary>
-        public static void Reset(string dataPath = null)
+        foreach (var inv in invokes.ToList())
         {
-            foreach (var g in objects) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
-            objects.Clear(); coroutines.Clear(); invokes.Clear(); timedDestroys.Clear(); pendingOps.Clear(); exceptions.Clear();
-            inFrame = endOfFrame = false;
-            SceneManager.ResetAll();
-            Time.ResetAll();
-            Input.ResetAll();
-            axes.Clear();
-            mousePosition = Vector3.zero;
-            Random.rng = new System.Random();
-            EventSystems.EventSystem.current = null;
-            Screen.ResetAll();
-            isFocused = true; quitRequested = false;
-            Application.targetFrameRate = -1;
-            Application.SetDataPath(dataPath);
-            PlayerPrefs.DropCache();
-            Resources.cache.Clear();
+            if (inv.frame >= Time.frameCount || Time.time < inv.time - 1e-4f) continue;
+            invokes.Remove(inv);
+            if (inv.owner) Messages.Call(inv.owner, inv.method);
         }
 
-        /// <summary>Runs one frame with these keys pressed (down and held in this frame).</summary>
-        public static void Frame(params KeyCode[] pressed)
+        All<Animation>().ForEach(a => a.Tick());
+        All<AudioSource>().ForEach(s => s.Tick());
+        All<Video.VideoPlayer>().ForEach(v => v.Tick());
+
+        endOfFrame = true;
+        for (int guard = 0; guard < 1000; guard++)
         {
-            Input.BeginFrame(pressed ?? Array.Empty<KeyCode>());
-            Time.Advance(deltaTime);
-            inFrame = true; endOfFrame = false;
-            try
-            {
-                foreach (var (obj, t) in timedDestroys.ToList())
-                    if (Time.time >= t - 1e-4f) { timedDestroys.Remove((obj, t)); Object.Destroy(obj); }
-
-                var behaviours = All<MonoBehaviour>();
-                foreach (var b in behaviours)
-                    if (!b.destroyed && !b.started && b.awoken && b.isActiveAndEnabled) { b.started = true; Messages.Call(b, "Start"); }
-                foreach (var b in behaviours)
-                    if (!b.destroyed && b.started && b.isActiveAndEnabled) Messages.Call(b, "Update");
-
-                foreach (var op in pendingOps.ToList()) op.WaitBriefly();
-                pendingOps.RemoveAll(o => o.isDone);
-                foreach (var co in coroutines.ToList()) if (co.Ready(false)) co.Step();
-                coroutines.RemoveAll(c => c.done);
-
-                foreach (var inv in invokes.ToList())
-                {
-                    if (inv.frame >= Time.frameCount || Time.time < inv.time - 1e-4f) continue;
-                    invokes.Remove(inv);
-                    if (inv.owner) Messages.Call(inv.owner, inv.method);
-                }
-
-                foreach (var a in All<Animation>()) a.Tick();
-                foreach (var s in All<AudioSource>()) s.Tick();
-                foreach (var v in All<Video.VideoPlayer>()) v.Tick();
-
-                foreach (var b in behaviours)
-                    if (!b.destroyed && b.started && b.isActiveAndEnabled) Messages.Call(b, "LateUpdate");
-
-                endOfFrame = true;
-                for (int guard = 0; guard < 1000; guard++)
-                {
-                    var ready = coroutines.Where(c => c.Ready(true)).ToList();
-                    if (ready.Count == 0) break;
-                    foreach (var co in ready) co.Step();
-                }
-                coroutines.RemoveAll(c => c.done);
-            }
-            finally
-            {
-                inFrame = endOfFrame = false;
-                Input.EndFrame();
-                axes.Clear();
-            }
+            var ready = coroutines.Where(c => c.Ready(true)).ToList();
+            if (ready.Count == 0) break;
+            ready.ForEach(co => co.Step());
         }
+        coroutines.RemoveAll(c => c.done);
+        inFrame = endOfFrame = false;
+        Input.keys.Clear();
+    }
 
-        /// <summary>Runs empty frames until no coroutine, Invoke, playing Animation or web request is left; returns the frames run.</summary>
-        public static int Idle(int maxFrames = 600)
+    // Runs frames until no coroutine, Invoke, Animation or request is left.
+    public static int Idle(int maxFrames = 600)
+    {
+        int n = 0;
+        while (n < maxFrames && Busy()) { Frame(); n++; }
+        return n;
+    }
+
+    static bool Busy()
+    {
+        coroutines.RemoveAll(c => c.done || !c.owner);
+        invokes.RemoveAll(i => !i.owner);
+        return coroutines.Count > 0 || invokes.Count > 0 || pendingOps.Any(o => !o.isDone)
+            || All<Animation>().Any(a => a.isPlaying && a.isActiveAndEnabled);
+    }
+
+    internal static void ReportException(Exception ex)
+    {
+        exceptions.Add(ex);
+        Console.WriteLine($"[exception] {ex.GetType().Name}: {ex.Message}");
+    }
+
+    internal static void DestroyNow(Object obj)
+    {
+        if (!obj) return;
+        if (obj is GameObject go)
         {
-            int n = 0;
-            while (n < maxFrames && Busy()) { Frame(); n++; }
-            return n;
+            bool wasActive = go.activeInHierarchy;
+            go.dying = true;
+            if (wasActive) go.HierarchyChanged(false);
+            DestroyTree(go);
+            go.transform.parent?.children.Remove(go.transform);
         }
-
-        static bool Busy()
+        else if (obj is Transform) Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+        else if (obj is Component c)
         {
-            coroutines.RemoveAll(c => c.done || !c.owner);
-            invokes.RemoveAll(i => !i.owner);
-            return coroutines.Count > 0 || invokes.Count > 0 || pendingOps.Any(o => !o.isDone)
-                || All<Animation>().Any(a => a.isPlaying && a.isActiveAndEnabled);
+            c.Deactivate();
+            if (c.awoken) Messages.Call(c, "OnDestroy");
+            c.destroyed = true;
+            c.go.components.Remove(c);
+            coroutines.ForEach(co => co.done |= co.owner == c);
         }
-
-        internal static void ReportException(Exception ex)
+        else
         {
-            exceptions.Add(ex);
-            Console.WriteLine($"[exception] {ex.GetType().Name}: {ex.Message}");
-        }
-
-        internal static void DestroyNow(Object obj)
-        {
-            if (!obj) return;
-            switch (obj)
-            {
-                case GameObject go:
-                    bool wasActive = go.activeInHierarchy;
-                    go.dying = true;
-                    if (wasActive) go.HierarchyChanged(false);
-                    DestroyTree(go);
-                    go.transform.parent?.children.Remove(go.transform);
-                    break;
-                case Transform t:
-                    Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-                    break;
-                case Component c:
-                    c.Deactivate();
-                    if (c.awoken) Messages.Call(c, "OnDestroy");
-                    c.destroyed = true;
-                    c.go.components.Remove(c);
-                    foreach (var co in coroutines) if (co.owner == c) co.done = true;
-                    break;
-                default:
-                    if (obj is ScriptableObject) { Messages.Call(obj, "OnDisable"); Messages.Call(obj, "OnDestroy"); }
-                    obj.destroyed = true;
-                    break;
-            }
-        }
-
-        static void DestroyTree(GameObject go)
-        {
-            foreach (var c in go.components.ToList())
-                if (c.awoken && !c.destroyed) Messages.Call(c, "OnDestroy");
-            foreach (var c in go.components) c.destroyed = true;
-            go.destroyed = true;
-            objects.Remove(go);
-            foreach (var co in coroutines) if (co.owner != null && co.owner.go == go) co.done = true;
-            foreach (var child in go.transform.children.ToList()) { child.gameObject.dying = true; DestroyTree(child.gameObject); }
+            if (obj is ScriptableObject) { Messages.Call(obj, "OnDisable"); Messages.Call(obj, "OnDestroy"); }
+            obj.destroyed = true;
         }
     }
 
-    public static class Time
+    static void DestroyTree(GameObject go)
     {
-        static double timeD, unscaledD;
-        public static float time => (float)timeD;
-        public static float unscaledTime => (float)unscaledD;
-        public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float realtimeSinceStartup => (float)unscaledD;
-        public static float timeSinceLevelLoad => time;
-        public static int frameCount { get; private set; }
-        public static float timeScale { get; set; } = 1f;
-
-        internal static void Advance(float dt)
-        {
-            unscaledDeltaTime = dt;
-            deltaTime = dt * timeScale;
-            timeD += deltaTime;
-            unscaledD += dt;
-            frameCount++;
-        }
-        internal static void ResetAll() { timeD = unscaledD = 0; deltaTime = unscaledDeltaTime = 0; frameCount = 0; timeScale = 1f; }
-    }
-
-    public static class Input
-    {
-        static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), last = new HashSet<KeyCode>();
-
-        internal static void BeginFrame(KeyCode[] pressed)
-        {
-            held = new HashSet<KeyCode>(pressed);
-            down = new HashSet<KeyCode>(pressed);
-            up = new HashSet<KeyCode>(last.Where(k => !held.Contains(k)));
-        }
-        internal static void EndFrame() { last = held; held = new HashSet<KeyCode>(); down = new HashSet<KeyCode>(); up = new HashSet<KeyCode>(); }
-        internal static void ResetAll() { held.Clear(); down.Clear(); up.Clear(); last.Clear(); }
-
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
-        public static Vector3 mousePosition => Host.mousePosition;
-        public static Vector2 mouseScrollDelta => new Vector2(0, GetAxis("Mouse ScrollWheel"));
-        public static string inputString => "";
-        public static bool GetKey(KeyCode key) => held.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
-        public static float GetAxis(string axisName) => Host.axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-    }
-
-    public class YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.unscaledTime + time; }
-        public override bool keepWaiting => Time.unscaledTime < until - 1e-4f;
-    }
-
-    public sealed class Coroutine : YieldInstruction
-    {
-        enum Wait { NextFrame, EndOfFrame, Seconds, Routine, Async }
-        internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
-        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal bool done;
-        Wait wait;
-        int readyFrame;
-        float resumeTime;
-        Coroutine waitOn;
-        AsyncOperation op;
-
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; root = routine; stack.Push(routine); }
-
-        internal bool Ready(bool endOfFramePhase)
-        {
-            if (done) return false;
-            if (!owner || !owner.gameObject.activeInHierarchy) { done = true; return false; }
-            if (endOfFramePhase) return wait == Wait.EndOfFrame && Time.frameCount >= readyFrame;
-            switch (wait)
-            {
-                case Wait.NextFrame: return Time.frameCount >= readyFrame;
-                case Wait.Seconds: return Time.frameCount >= readyFrame && Time.time >= resumeTime - 1e-4f;
-                case Wait.Routine: return waitOn == null || waitOn.done;
-                case Wait.Async: return op.isDone;
-                default: return false;
-            }
-        }
-
-        internal void Step()
-        {
-            while (!done)
-            {
-                if (!owner || !owner.gameObject.activeInHierarchy) { done = true; return; }
-                var top = stack.Peek();
-                bool moved;
-                try { moved = top.MoveNext(); }
-                catch (Exception ex) { Host.ReportException(ex); done = true; return; }
-                if (!moved)
-                {
-                    stack.Pop();
-                    if (stack.Count == 0) { done = true; return; }
-                    continue;
-                }
-                switch (top.Current)
-                {
-                    case IEnumerator e: stack.Push(e); continue;
-                    case WaitForEndOfFrame _:
-                        wait = Wait.EndOfFrame;
-                        readyFrame = Host.inFrame && !Host.endOfFrame ? Time.frameCount : Time.frameCount + 1;
-                        return;
-                    case WaitForSeconds w: wait = Wait.Seconds; resumeTime = Time.time + w.seconds; readyFrame = Time.frameCount + 1; return;
-                    case Coroutine c: wait = Wait.Routine; waitOn = c; return;
-                    case AsyncOperation a: wait = Wait.Async; op = a; return;
-                    default: wait = Wait.NextFrame; readyFrame = Time.frameCount + 1; return;
-                }
-            }
-        }
-    }
-
-    public class AsyncOperation : YieldInstruction
-    {
-        bool _done;
-        Action<AsyncOperation> _completed;
-        public bool isDone { get { if (!_done) Poll(); return _done; } }
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed
-        {
-            add { if (isDone) value?.Invoke(this); else _completed += value; }
-            remove { _completed -= value; }
-        }
-        internal void Complete()
-        {
-            if (_done) return;
-            _done = true;
-            var c = _completed; _completed = null;
-            c?.Invoke(this);
-        }
-        internal virtual void Poll() { }
-        internal virtual void WaitBriefly() { }
-        internal static AsyncOperation Finished() { var op = new AsyncOperation(); op._done = true; return op; }
+        foreach (var c in go.components.ToList())
+            if (c.awoken && !c.destroyed) Messages.Call(c, "OnDestroy");
+        go.components.ForEach(c => c.destroyed = true);
+        go.destroyed = true;
+        objects.Remove(go);
+        StopCoroutines(go);
+        foreach (var child in go.transform.children.ToList()) { child.go.dying = true; DestroyTree(child.go); }
     }
 }
 
-namespace UnityEngine.SceneManagement
+public static class Time
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    static double t;
+    public static float time => (float)t;
+    public static float deltaTime { get; private set; }
+    public static int frameCount { get; private set; }
+    internal static void Advance(float dt) { deltaTime = dt; t += dt; frameCount++; }
+    internal static void Reset() { t = 0; deltaTime = 0; frameCount = 0; }
+}
 
-    public struct Scene : IEquatable<Scene>
+public static class Input
+{
+    internal static HashSet<KeyCode> keys = new();
+    public static bool anyKey => keys.Count > 0;
+    public static bool anyKeyDown => anyKey;
+    public static Vector3 mousePosition => Host.mousePosition;
+    public static bool GetKey(KeyCode key) => keys.Contains(key);
+    public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
+}
+
+public sealed class WaitForEndOfFrame { }
+public sealed class WaitForSeconds { internal readonly float seconds; public WaitForSeconds(float seconds) => this.seconds = seconds; }
+
+// Runs an IEnumerator and those it yields.
+public sealed class Coroutine
+{
+    internal readonly MonoBehaviour owner;
+    readonly Stack<IEnumerator> stack = new();
+    internal bool done;
+    bool atEndOfFrame;
+    Func<bool> until = () => false;
+
+    internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
+
+    internal bool Ready(bool endOfFramePhase)
     {
-        readonly int m_Handle;
-        internal Scene(int handle) { m_Handle = handle; }
-        public int handle => m_Handle;
-        public string name => SceneManager.names.TryGetValue(m_Handle, out var n) ? n : null;
-        public bool isLoaded => SceneManager.loaded.Contains(m_Handle) || m_Handle == SceneManager.dontDestroyHandle;
-        public int buildIndex => -1;
-        public string path => name == null ? "" : "Assets/Scenes/" + name + ".unity";
-        public bool IsValid() => m_Handle != 0 && SceneManager.names.ContainsKey(m_Handle);
-        public int rootCount => GetRootGameObjects().Length;
-        public GameObject[] GetRootGameObjects()
-        {
-            int h = m_Handle;
-            return Host.Objects.Where(g => g.transform.parent == null && g.sceneHandle == h).ToArray();
-        }
-        public bool Equals(Scene other) => m_Handle == other.m_Handle;
-        public override bool Equals(object obj) => obj is Scene s && Equals(s);
-        public override int GetHashCode() => m_Handle;
-        public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
-        public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
+        if (done) return false;
+        if (!owner || !owner.gameObject.activeInHierarchy) { done = true; return false; }
+        return atEndOfFrame == endOfFramePhase && until();
     }
 
-    public static class SceneManager
+    internal void Step()
     {
-        internal const int dontDestroyHandle = -1;
-        internal static readonly Dictionary<int, string> names = new Dictionary<int, string>();
-        internal static readonly List<int> loaded = new List<int>();
-        static int activeHandle, nextHandle = 1;
-        static int? building;
-
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
-
-        internal static int CreationHandle => building ?? activeHandle;
-
-        static SceneManager() => ResetAll();
-
-        internal static void ResetAll()
+        while (!done)
         {
-            names.Clear(); loaded.Clear();
-            sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
-            names[dontDestroyHandle] = "DontDestroyOnLoad";
-            building = null;
-            activeHandle = NewScene("Untitled");
-        }
-
-        static int NewScene(string name)
-        {
-            int h = nextHandle++;
-            names[h] = name;
-            loaded.Add(h);
-            return h;
-        }
-
-        public static int sceneCount => loaded.Count;
-        public static Scene GetActiveScene() => new Scene(activeHandle);
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!loaded.Contains(scene.handle)) return false;
-            var old = GetActiveScene();
-            activeHandle = scene.handle;
-            activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
-        public static Scene GetSceneAt(int index) => new Scene(loaded[index]);
-        public static Scene GetSceneByName(string name)
-        {
-            foreach (var h in loaded) if (names[h] == name) return new Scene(h);
-            return default;
-        }
-
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            if (mode == LoadSceneMode.Single)
+            if (!owner || !owner.gameObject.activeInHierarchy) { done = true; return; }
+            var top = stack.Peek();
+            bool moved;
+            try { moved = top.MoveNext(); }
+            catch (Exception ex) { Host.ReportException(ex); done = true; return; }
+            if (!moved)
             {
-                var old = loaded.ToList();
-                foreach (var root in Host.Objects.Where(g => g.transform.parent == null && g.sceneHandle != dontDestroyHandle).ToList())
-                    Object.Destroy(root);
-                loaded.Clear();
-                foreach (var h in old) sceneUnloaded?.Invoke(new Scene(h));
+                stack.Pop();
+                done = stack.Count == 0;
+                continue;
             }
-            int handle = NewScene(sceneName);
-            if (mode == LoadSceneMode.Single) SetActiveScene(new Scene(handle));
-            var prev = building;
-            building = handle;
-            try { sceneLoaded?.Invoke(new Scene(handle), mode); }
-            finally { building = prev; }
+            if (top.Current is IEnumerator e) { stack.Push(e); continue; }
+            atEndOfFrame = top.Current is WaitForEndOfFrame;
+            int next = atEndOfFrame && Host.inFrame && !Host.endOfFrame ? Time.frameCount : Time.frameCount + 1;
+            float resume = top.Current is WaitForSeconds w ? Time.time + w.seconds - 1e-4f : float.NegativeInfinity;
+            until = top.Current switch
+            {
+                Coroutine c => () => c.done,
+                AsyncOperation a => () => a.isDone,
+                _ => () => Time.frameCount >= next && Time.time >= resume,
+            };
+            return;
         }
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex.ToString());
+    }
+}
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-        {
-            LoadScene(sceneName, mode);
-            return AsyncOperation.Finished();
-        }
+public class AsyncOperation
+{
+    internal virtual bool isDone => true;
+    internal virtual void WaitBriefly() { }
+}
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
+public sealed class AnimationEvent
+{
+    public string functionName = "", stringParameter = "";
+    public float time;
+}
+
+public sealed class AnimationClip : Object
+{
+    internal readonly List<AnimationEvent> events = new();
+    public AnimationClip() { name = "New Animation"; }
+    public float length;
+    public void AddEvent(AnimationEvent evt) { if (evt != null) events.Add(evt); }
+}
+
+// A clip plays for its length; then its events call their methods on the GameObject.
+public sealed class Animation : Behaviour
+{
+    readonly List<(string name, AnimationClip clip)> clips = new();
+    AnimationClip clip, playing;
+    float elapsed;
+    int startFrame;
+
+    public bool isPlaying => playing != null;
+
+    public void AddClip(AnimationClip clip, string newName)
+    {
+        if (clip == null) return;
+        clips.RemoveAll(c => c.name == newName);
+        clips.Add((newName, clip));
+        if (this.clip == null) this.clip = clip;
+    }
+
+    public bool Play() => clip != null && Begin(clip);
+    public bool Play(string animation) { var c = clips.FirstOrDefault(c => c.name == animation).clip; return c != null && Begin(c); }
+
+    bool Begin(AnimationClip c)
+    {
+        if (!isActiveAndEnabled) return false;
+        playing = c; elapsed = 0; startFrame = Time.frameCount;
+        return true;
+    }
+
+    void OnDisable() => playing = null;
+
+    internal void Tick()
+    {
+        if (playing == null || !isActiveAndEnabled || Time.frameCount <= startFrame) return;
+        elapsed += Time.deltaTime;
+        if (elapsed < playing.length - 1e-4f) return;
+        var done = playing;
+        playing = null;
+        foreach (var ev in done.events.OrderBy(e => e.time).ToList()) Fire(ev);
+    }
+
+    void Fire(AnimationEvent ev)
+    {
+        if (string.IsNullOrEmpty(ev.functionName)) return;
+        foreach (var c in gameObject.GetComponents<MonoBehaviour>())
         {
-            if (!loaded.Contains(scene.handle)) return null;
-            foreach (var root in scene.GetRootGameObjects()) Object.Destroy(root);
-            loaded.Remove(scene.handle);
-            if (activeHandle == scene.handle && loaded.Count > 0) SetActiveScene(new Scene(loaded[0]));
-            sceneUnloaded?.Invoke(scene);
-            return AsyncOperation.Finished();
+            var m = Messages.Find(c.GetType(), ev.functionName, true);
+            if (m == null) continue;
+            var t = m.GetParameters().FirstOrDefault()?.ParameterType;
+            object arg = t == typeof(string) ? ev.stringParameter : t == typeof(AnimationEvent) ? ev : t == typeof(int) ? 0 : t == typeof(float) ? 0f : null;
+            Messages.Call(c, ev.functionName, arg, true);
         }
+    }
+}
+
+public sealed class AudioClip : Object
+{
+    float[] data;
+    int channels;
+    AudioClip() { }
+    public int samples { get; private set; }
+    public int frequency { get; private set; }
+    public float length => frequency > 0 ? (float)samples / frequency : 0f;
+
+    public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+    {
+        if (channels <= 0 || frequency <= 0 || lengthSamples < 0) throw new ArgumentException("AudioClip.Create: bad format");
+        return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, data = new float[lengthSamples * channels] };
+    }
+    public bool SetData(float[] data, int offsetSamples)
+    {
+        if (data == null || offsetSamples < 0 || offsetSamples >= Math.Max(1, samples)) return false;
+        int start = offsetSamples * channels;
+        Array.Copy(data, 0, this.data, start, Math.Max(0, Math.Min(data.Length, this.data.Length - start)));
+        return true;
+    }
+}
+
+// Each clip played writes "[audio] name"; timeSamples advances with Time.
+public sealed class AudioSource : Behaviour
+{
+    bool playing, paused;
+    int samplePos;
+    float oneShotUntil = float.NegativeInfinity;
+    public AudioClip clip { get; set; }
+    public bool isPlaying => (playing && !paused) || Time.time < oneShotUntil;
+    public int timeSamples
+    {
+        get => samplePos;
+        set => samplePos = clip == null ? 0 : Math.Clamp(value, 0, Math.Max(0, clip.samples - 1));
+    }
+    public float time
+    {
+        get => clip == null || clip.frequency == 0 ? 0f : (float)samplePos / clip.frequency;
+        set => timeSamples = clip == null ? 0 : (int)(value * clip.frequency);
+    }
+
+    public void Play()
+    {
+        if (clip == null || !isActiveAndEnabled) return;
+        if (playing && !paused) samplePos = 0;
+        playing = true; paused = false;
+        Console.WriteLine("[audio] " + clip.name);
+    }
+    public void Pause() { if (playing) paused = true; }
+    public void Stop() { playing = paused = false; samplePos = 0; oneShotUntil = float.NegativeInfinity; }
+    public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+    {
+        if (clip == null || !isActiveAndEnabled) return;
+        oneShotUntil = Math.Max(oneShotUntil, Time.time + clip.length);
+        Console.WriteLine("[audio] " + clip.name);
+    }
+
+    void OnDisable() => playing = paused = false;
+
+    internal void Tick()
+    {
+        if (!playing || paused || clip == null || !isActiveAndEnabled) return;
+        samplePos += (int)Math.Round(Time.deltaTime * clip.frequency);
+        if (samplePos >= clip.samples) { playing = false; samplePos = 0; }
     }
 }

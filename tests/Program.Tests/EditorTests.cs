@@ -137,7 +137,7 @@ public class EditorTests : World, IDisposable
         Slider slider = Find<Slider>("Slider");
         Text time = Find<Text>("Time"), play = Find<Text>("PlayButton");
         Input("Slider.OnPlayButton", "wait", "wait");
-        Assert.Equal(("Pause", "00:00:400", false, 0.133f), (play.text, time.text, slider.interactable, MathF.Round(slider.value, 3)));
+        Assert.Equal(("Pause", "00:00:200", false, 0.067f), (play.text, time.text, slider.interactable, MathF.Round(slider.value, 3)));
         Input("Slider.OnPlayButton", "wait", "Slider.OnStopButton");
         Assert.Equal(("Play", "00:00:000", true, 0f), (play.text, time.text, slider.interactable, slider.value));
 
@@ -164,7 +164,7 @@ public class EditorTests : World, IDisposable
         Assert.Equal((Color.white, 3, 3, "song - s Messi *"), (notes[0].noteImage.color, sheet.notes.Length, Notes.Length, Text("EditorTitle")));
 
         EditNote.isShowPoint = true;
-        Input("Slider.OnPlayButton", "wait", "wait", "wait");
+        Input("Slider.OnPlayButton", "wait", "wait", "wait", "wait", "wait", "wait", "wait");
         EditNote.isShowPoint = false;
         Assert.Equal((true, false), (notes[1].isHit, notes[2].isHit));
         Assert.Single(Host.Objects, o => o.name == "NoteHitPoint(Clone)");

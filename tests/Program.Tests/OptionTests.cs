@@ -13,13 +13,13 @@ namespace Program.Tests
 {
     public class OptionTests : World
     {
-        private readonly StringWriter output = new StringWriter();
-
         public OptionTests()
         {
-            Console.SetOut(output);
             typeof(Option).GetField("isOpenOption", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         }
+
+        /// <summary>Each input followed by an idle frame, so a window's input delay has passed.</summary>
+        private static new void Input(params string[] inputs) => World.Input(inputs.SelectMany(input => new[] { input, "wait" }).ToArray());
 
         private static void From(Option.SCENE type, params string[] inputs)
         {
@@ -32,7 +32,7 @@ namespace Program.Tests
         private static string Text(params string[] names) => string.Join(",", names.Select(name => Find<TMP_Text>(name).text));
         private static string Keys() => Text(Enumerable.Range(0, 4).Select(i => $"Key{i}Text").ToArray());
         private static string Active(string parent) => string.Join(",", Host.Find(parent).transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name));
-        private int Sounds(string se) => output.ToString().Split('\n').Count(line => line == "[audio] se_" + se);
+        private int Sounds(string se) => console.ToString().Split('\n').Count(line => line == "[audio] se_" + se);
 
         [Fact]
         public void EscapeOpensTheOptionsAndTheChosenCommandComesBackAfterTheCloseAnimation()
