@@ -1,4 +1,4 @@
-// The Option scene (loaded additively by Option.Show) and OptionHost, a scene that opens it (as Main does).
+// The Option scene (loaded additively by Option.Show) and OptionHost, the handler side of any scene type (Main has its own).
 using System;
 using System.Linq;
 using System.Reflection;
@@ -11,8 +11,6 @@ namespace Example
 {
     public static partial class Scenes
     {
-        public static void BuildOptionHost() => OptionHost(Option.SCENE.Main);
-
         /// <summary>Audio and an OptionHandler whose open and close events show in "Pause".</summary>
         public static void OptionHost(Option.SCENE type)
         {
@@ -22,7 +20,7 @@ namespace Example
             TMP_Text pause = Label("Pause", root.transform);
             var onClose = new UnityEvent<string>();
             onClose.AddListener(command => pause.text = command);
-            Add<OptionHandler>(Make("OptionHandler", root.transform), ("optionType", type), ("onOpenPause", On(() => pause.text = "옵션")), ("onClosePause", onClose));
+            Add<OptionHandler>(Make("OptionHandler", root.transform), ("optionType", type), ("onOpenPause", Event(() => pause.text = "옵션")), ("onClosePause", onClose));
             root.SetActive(true);
         }
 
@@ -45,15 +43,15 @@ namespace Example
                 ("backBrightnessImage", Picture("BackBrightness", w)), ("optionPanel", Make("GearPanel", w).transform),
                 ("gearPreview", Add<GearPreview>(preview.gameObject, ("gearImage", Picture("Gear", preview)), ("characterImage", Picture("Character", preview)),
                     ("brightnessImage", Picture("GearBrightness", preview)), ("gearTransform", preview))));
-            Window(gear, Choice<OptionGameSetting>("Video", w, ("type", OptionGameSetting.GAME_SETTING.Video), ("onChangeSettings", On(gear.OnUpdateVideoShow))),
-                Choice<OptionGameSetting>("GearPosition", w, ("type", OptionGameSetting.GAME_SETTING.GearPosition), ("onChangeSettings", On(gear.OnUpdateGearPosition))));
+            Window(gear, Choice<OptionGameSetting>("Video", w, ("type", OptionGameSetting.GAME_SETTING.Video), ("onChangeSettings", Event(gear.OnUpdateVideoShow))),
+                Choice<OptionGameSetting>("GearPosition", w, ("type", OptionGameSetting.GAME_SETTING.GearPosition), ("onChangeSettings", Event(gear.OnUpdateGearPosition))));
 
             w = Make("KeyWindow", root.transform).transform;
             OptionKeyManager keys = Add<OptionKeyManager>(w.gameObject, ("popupAnim", Clips(Make("KeyPopup", w), ("PopupSideOpen", 0.2f, null), ("PopupSideClose", 0.2f, null))));
             OptionKey[] keyButtons = Enumerable.Range(0, 4).Select(i =>
             {
                 TMP_Text text = Label($"Key{i}Text", Make("Key" + i, w, 0f, -100f * i).transform);
-                return Add<OptionKey>(text.transform.parent.gameObject, ("keyPanelRect", text.transform.parent), ("keyTextRect", text.transform), ("keyText", text), ("onSubmit", On(() => keys.OnChangeKey(i))));
+                return Add<OptionKey>(text.transform.parent.gameObject, ("keyPanelRect", text.transform.parent), ("keyTextRect", text.transform), ("keyText", text), ("onSubmit", Event(() => keys.OnChangeKey(i))));
             }).ToArray();
             Set(Window(keys, keyButtons), "keys", keyButtons);
 
@@ -62,12 +60,12 @@ namespace Example
             panel.SetActive(false);
             OptionSystemManager system = Add<OptionSystemManager>(w.gameObject, ("popup", Add<Popup>(Make("OptionPopup", root.transform), ("panel", panel),
                 ("messageText", Label("PopupMessage", panel.transform)), ("yesText", Label("PopupYes", panel.transform)), ("noText", Label("PopupNo", panel.transform)))));
-            Window(system, Choice<UIButton>("데이터 삭제", w, ("onSubmit", On(system.OnSystemRemoved))));
+            Window(system, Choice<UIButton>("데이터 삭제", w, ("onSubmit", Event(system.OnSystemRemoved))));
 
             GameObject speed = Make("OptionSpeed", root.transform);
             Set(option, "optionSpeed", Add<OptionSpeed>(speed, ("group", speed.AddComponent<CanvasGroup>()), ("speedText", Label("SpeedText", speed.transform))));
 
-            UIButton Command(string text, UnityAction onSubmit) => Choice<UIButton>(text, menu.transform, ("onSubmit", On(onSubmit)));
+            UIButton Command(string text, UnityAction onSubmit) => Choice<UIButton>(text, menu.transform, ("onSubmit", Event(onSubmit)));
             UIButton open(MenuWindow window, string text) => Command(text, () => window.gameObject.SetActive(true));
             UIButton close(string command, string text) => Command(text, () => option.OnCloseOption(command));
             UIButton[] b = { close("continue", "계속하기"), open(display, "화면"), open(gear, "게임"), open(keys, "키 설정"), open(system, "시스템"),
@@ -79,7 +77,7 @@ namespace Example
                 Set(buttons, "buttons", index.Select(i => b[i]).ToArray());
                 return buttons;
             }
-            Set(option, "windows", new[] { Add<OptionMenu>(menu, ("buttons", b), ("onClose", On(() => option.OnCloseOption("continue"))), ("typeButtons",
+            Set(option, "windows", new[] { Add<OptionMenu>(menu, ("buttons", b), ("onClose", Event(() => option.OnCloseOption("continue"))), ("typeButtons",
                 new[] { Menu(Option.SCENE.Main, 1, 2, 3, 4, 5, 6, 7), Menu(Option.SCENE.Game, 0, 2, 3, 1, 4, 6), Menu(Option.SCENE.Editor, 1, 3, 7) })), display, gear, keys, system });
             root.SetActive(true);
         }
@@ -88,7 +86,7 @@ namespace Example
         private static MenuWindow Window(MenuWindow window, params UIButton[] buttons)
         {
             Set(window, "buttons", buttons);
-            Set(window, "onClose", On(window.OnCloseForce));
+            Set(window, "onClose", Event(window.OnCloseForce));
             return window;
         }
 
@@ -99,13 +97,6 @@ namespace Example
             T choice = Add<T>(text.transform.parent.gameObject, fields);
             typeof(T).GetFields(BindingFlags.NonPublic | BindingFlags.Instance).FirstOrDefault(field => field.FieldType == typeof(TMP_Text[]))?.SetValue(choice, new[] { text });
             return choice;
-        }
-
-        private static UnityEvent On(UnityAction call)
-        {
-            var unityEvent = new UnityEvent();
-            unityEvent.AddListener(call);
-            return unityEvent;
         }
     }
 }

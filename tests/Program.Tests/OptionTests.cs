@@ -18,9 +18,6 @@ namespace Program.Tests
             typeof(Option).GetField("isOpenOption", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         }
 
-        /// <summary>Each input followed by an idle frame, so a window's input delay has passed.</summary>
-        private static new void Input(params string[] inputs) => World.Input(inputs.SelectMany(input => new[] { input, "wait" }).ToArray());
-
         private static void From(Option.SCENE type, params string[] inputs)
         {
             Scenes.OptionHost(type);
@@ -84,7 +81,7 @@ namespace Program.Tests
             Open("Down", "Down", "Return", "wait");
             Assert.Equal("D,F,J,K", Keys());
 
-            Input("Return", "Space");
+            Input("Return", "Space", "wait");
             Assert.Equal("Space,F,J,K", Keys());
             Assert.Equal((75f, 75f), (Find<RectTransform>("Key0").sizeDelta.x, Find<RectTransform>("Key0Text").sizeDelta.x));
         }
@@ -136,7 +133,7 @@ namespace Program.Tests
         [Fact]
         public void ATakenKeySwapsLanesAndWhileWaitingReturnDoesNotCountAndEscapeKeepsTheKeyAndTheWindow()
         {
-            Open("Down", "Down", "Return", "wait", "Return", "J", "Return", "Return", "Escape");
+            Open("Down", "Down", "Return", "wait", "Return", "J", "wait", "Return", "Return", "Escape", "wait");
             Assert.Equal("J,F,D,K", Keys());
             Assert.True(Host.Find("KeyWindow").activeSelf);
 

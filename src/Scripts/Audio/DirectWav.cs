@@ -12,6 +12,11 @@ public class DirectWav : Singleton<DirectWav>
 
     private AudioClip current;
 
+    private void Start()
+    {
+        ChangeCurrent();
+    }
+
     /// <summary>
     /// 재생할 타격음을 바꿉니다. RANDOM이면 보유한 타격음 가운데 하나입니다.
     /// </summary>

@@ -9,7 +9,7 @@ using UnityEngine.Events;
 /// </summary>
 public class MenuWindow : MonoBehaviour
 {
-    private const float INPUT_DELAY = 0.2f;
+    private const float INPUT_DELAY = 0.15f;
     private static List<MenuWindow> openedWindows = new List<MenuWindow>();
 
     [Header("Window")]
@@ -53,15 +53,12 @@ public class MenuWindow : MonoBehaviour
     {
         openedWindows.RemoveAll(window => window == null || !window.gameObject.activeInHierarchy);
         if (openedWindows.LastOrDefault() != this || Popup.isShowing)
-            inputDelayTime = INPUT_DELAY;
-
-        if (inputDelayTime > 0)
         {
-            inputDelayTime -= Time.deltaTime;
+            inputDelayTime = INPUT_DELAY;
             return;
         }
 
-        if (isLockUpdate || !Input.anyKeyDown) return;
+        if ((inputDelayTime -= Time.deltaTime) > 0 || isLockUpdate || !Input.anyKeyDown) return;
 
         if (Input.GetKeyDown(KeyCode.Escape) || athorCloseKeys.Any(key => Input.GetKeyDown(key)))
         {

@@ -18,13 +18,14 @@ public class Popup : Singleton<Popup>
 
     private static Popup showing;
     /// <summary>
-    /// 팝업이 떠 있는 동안 다른 창은 입력을 받지 않습니다.
+    /// 팝업이 떠 있는 동안(닫힌 프레임까지) 다른 창은 입력을 받지 않습니다.
     /// </summary>
-    public static bool isShowing => showing != null && showing.panel.activeSelf;
+    public static bool isShowing => showing != null && (showing.panel.activeSelf || showing.closeFrame == Time.frameCount);
 
     private Action<int> onAnswer;
     private int selected;
     private int showFrame;
+    private int closeFrame;
 
     public void Show(string message)
     {
@@ -65,6 +66,7 @@ public class Popup : Singleton<Popup>
     /// </summary>
     public void OnSelect(int index)
     {
+        closeFrame = Time.frameCount;
         panel.SetActive(false);
         Windows.CloseWindow(panel);
 
