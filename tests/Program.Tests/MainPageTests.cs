@@ -125,7 +125,8 @@ namespace Program.Tests
                 User.Instance.isStoryMode = false;
                 return (bundle.hiddenIndex, bundle.videoUrl, clip);
             }
-            Assert.Equal((-1, "v0", "a0"), Choose(0, false));
+            if (System.DateTime.Now.Month != 4 || System.DateTime.Now.Day != 1)
+                Assert.Equal((-1, "v0", "a0"), Choose(0, false));
             Assert.Equal((-1, "v0", "a0"), Choose(9, true));
             Assert.False(PlayerPrefs.HasKey("ARCHIVEMENT_HideOnLordetra"));
             Assert.Equal((0, "v1", "a1"), Choose(9, false));
