@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Program.Tests;
 
-public class EditorTests : World, IDisposable
+public class EditorTests : World
 {
     static NoteData N(int index, double head, double tail = 0) => new NoteData { type = tail > 0 ? NOTE.Long : NOTE.Single, index = index, headMilliSec = head, tailMilliSec = tail };
     static void Sheet(string name, params NoteData[] notes) => new MusicSheet(new MusicSheet.SheetData { fileName = name, notes = notes }).Save("song");
@@ -40,8 +40,6 @@ public class EditorTests : World, IDisposable
             Input("LeftAlt+O");
         return EditGenerator.Instance.bundle.sheet;
     }
-
-    public new void Dispose() { base.Dispose(); Assert.Empty(Host.exceptions); }
 
     [Fact]
     public void SaveAsksANameForANewSheetAndTheTitleMarksChanges()

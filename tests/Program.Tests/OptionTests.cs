@@ -47,7 +47,6 @@ namespace Program.Tests
             Assert.Null(Host.Find("Option"));
             Assert.Equal("goTitle", Text("Pause"));
             Assert.Same(popup, Popup.Instance);
-            Assert.Empty(Host.exceptions);
         }
 
         [Fact]

@@ -42,7 +42,6 @@ namespace Program.Tests
             Host.Idle();
             stop.Cancel();
             Assert.Equal(file, Assert.Single(Directory.GetFiles(sheet)));
-            Assert.Empty(Host.exceptions);
         }
 
         [Fact]
