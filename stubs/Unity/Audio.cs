@@ -64,9 +64,7 @@ namespace UnityEngine.Audio
 {
     public class AudioMixer : Object
     {
-        readonly Dictionary<string, float> values = new();
-        public bool SetFloat(string name, float value) { values[name] = value; return true; }
-        public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
+        public bool SetFloat(string name, float value) => true;
     }
 }
 
@@ -76,11 +74,8 @@ namespace UnityEngine.Video
     {
         public string url { get; set; }
         public double time { get; set; }
-        public bool isPlaying { get; private set; }
-        public void Play() { if (isActiveAndEnabled) isPlaying = true; }
-        public void Pause() => isPlaying = false;
-        void OnDisable() => isPlaying = false;
-        internal void Tick() { if (isPlaying && isActiveAndEnabled) time += Time.deltaTime; }
+        public void Play() { }
+        public void Pause() { }
     }
 }
 
@@ -89,14 +84,10 @@ namespace UnityEngine.Networking
     // A real HTTP POST; the operation is done when it ends.
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
         static readonly HttpClient http = new();
         string url;
         WWWForm form;
         UnityWebRequest() { }
-
-        public Result result { get; private set; }
-        public long responseCode { get; private set; }
 
         public static UnityWebRequest Post(string uri, WWWForm formData) => new() { url = uri, form = formData ?? new WWWForm() };
 
@@ -112,10 +103,8 @@ namespace UnityEngine.Networking
             try
             {
                 using var resp = await http.PostAsync(url, new FormUrlEncodedContent(form.fields), new CancellationTokenSource(30000).Token).ConfigureAwait(false);
-                responseCode = (long)resp.StatusCode;
-                result = responseCode >= 400 ? Result.ProtocolError : Result.Success;
             }
-            catch (Exception) { result = Result.ConnectionError; }
+            catch (Exception) { }
         }
 
         public void Dispose() { }

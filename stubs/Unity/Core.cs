@@ -88,8 +88,6 @@ public class Component : Object
     public override string name { get => go?.name ?? ""; set { if (go != null) go.name = value; } }
 
     public T GetComponent<T>() => go.GetComponent<T>();
-    public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-    public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
 
     // Awake (once), then OnEnable, when the object is active in hierarchy.
     internal void Activate()
@@ -146,7 +144,6 @@ public class MonoBehaviour : Behaviour
         co.Step();
         return co;
     }
-    public void StopAllCoroutines() => Host.coroutines.ForEach(c => c.done |= c.owner == this);
     public void Invoke(string methodName, float time) => Host.invokes.Add((this, methodName, Time.time + time, Time.frameCount));
     public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == this);
 }
@@ -224,15 +221,6 @@ public class GameObject : Object
 
     public T GetComponent<T>() => GetComponents<T>().FirstOrDefault();
     public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-    public T GetComponentInChildren<T>(bool includeInactive = false) =>
-        !includeInactive && !activeInHierarchy ? default
-        : GetComponents<T>().Concat(transform.children.ToList().Select(c => c.go.GetComponentInChildren<T>(includeInactive))).FirstOrDefault(c => c != null);
-
-    public void SendMessage(string methodName, object value = null)
-    {
-        foreach (var c in components.ToList())
-            if (c is MonoBehaviour && !c.destroyed) Messages.Call(c, methodName, value, true);
-    }
 }
 
 public class Transform : Component, IEnumerable
@@ -244,7 +232,6 @@ public class Transform : Component, IEnumerable
     public Quaternion rotation;
 
     public Transform parent => _parent;
-    public void SetParent(Transform p) => SetParent(p, true);
     public void SetParent(Transform p, bool worldPositionStays)
     {
         if (p == this || p == _parent) return;
@@ -292,35 +279,22 @@ public class ScriptableObject : Object
 static class Messages
 {
     internal const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-    static readonly Dictionary<(Type, string, bool), MethodInfo> cache = new();
+    static readonly Dictionary<(Type, string), MethodInfo> cache = new();
 
-    internal static MethodInfo Find(Type type, string name, bool withArg = false)
+    static MethodInfo Find(Type type, string name)
     {
-        if (cache.TryGetValue((type, name, withArg), out var m)) return m;
+        if (cache.TryGetValue((type, name), out var m)) return m;
         for (Type t = type; t != null && t != typeof(object) && m == null; t = t.BaseType)
-            m = t.GetMethods(Declared)
-                 .Where(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition)
-                 .OrderBy(x => withArg ? 1 - x.GetParameters().Length : x.GetParameters().Length).FirstOrDefault();
-        return cache[(type, name, withArg)] = m;
+            m = t.GetMethods(Declared).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == 0 && !x.IsGenericMethodDefinition);
+        return cache[(type, name)] = m;
     }
 
-    // Exceptions are reported, not thrown; an IEnumerator Start runs as a coroutine.
-    internal static object Call(object target, string name, object arg = null, bool passArg = false)
+    // Exceptions are reported, not thrown.
+    internal static void Call(object target, string name)
     {
-        var m = Find(target.GetType(), name, arg != null);
-        if (m == null) return null;
-        var p = m.GetParameters().FirstOrDefault();
-        object[] args;
-        if (p == null) args = null;
-        else if (arg != null && p.ParameterType.IsInstanceOfType(arg)) args = new[] { arg };
-        else if (arg == null && (passArg || p.HasDefaultValue) && !p.ParameterType.IsValueType) args = new[] { p.HasDefaultValue ? p.DefaultValue : null };
-        else return null;
-        try
-        {
-            var result = m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
-            if (name == "Start" && result is IEnumerator e && target is MonoBehaviour mb) mb.StartCoroutine(e);
-            return result;
-        }
-        catch (Exception ex) { Host.ReportException(ex); return null; }
+        var m = Find(target.GetType(), name);
+        if (m == null) return;
+        try { m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null); }
+        catch (Exception ex) { Host.ReportException(ex); }
     }
 }

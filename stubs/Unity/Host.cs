@@ -70,7 +70,6 @@ public static class Host
 
         All<Animation>().ForEach(a => a.Tick());
         All<AudioSource>().ForEach(s => s.Tick());
-        All<Video.VideoPlayer>().ForEach(v => v.Tick());
 
         endOfFrame = true;
         for (int guard = 0; guard < 1000; guard++)
@@ -166,7 +165,6 @@ public static class Input
 }
 
 public sealed class WaitForEndOfFrame { }
-public sealed class WaitForSeconds { internal readonly float seconds; public WaitForSeconds(float seconds) => this.seconds = seconds; }
 
 // Runs an IEnumerator and those it yields.
 public sealed class Coroutine
@@ -204,12 +202,11 @@ public sealed class Coroutine
             if (top.Current is IEnumerator e) { stack.Push(e); continue; }
             atEndOfFrame = top.Current is WaitForEndOfFrame;
             int next = atEndOfFrame && Host.inFrame && !Host.endOfFrame ? Time.frameCount : Time.frameCount + 1;
-            float resume = top.Current is WaitForSeconds w ? Time.time + w.seconds - 1e-4f : float.NegativeInfinity;
             until = top.Current switch
             {
                 Coroutine c => () => c.done,
                 AsyncOperation a => () => a.isDone,
-                _ => () => Time.frameCount >= next && Time.time >= resume,
+                _ => () => Time.frameCount >= next,
             };
             return;
         }
@@ -224,7 +221,7 @@ public class AsyncOperation
 
 public sealed class AnimationEvent
 {
-    public string functionName = "", stringParameter = "";
+    public string functionName = "";
     public float time;
 }
 
@@ -273,20 +270,8 @@ public sealed class Animation : Behaviour
         if (elapsed < playing.length - 1e-4f) return;
         var done = playing;
         playing = null;
-        foreach (var ev in done.events.OrderBy(e => e.time).ToList()) Fire(ev);
-    }
-
-    void Fire(AnimationEvent ev)
-    {
-        if (string.IsNullOrEmpty(ev.functionName)) return;
-        foreach (var c in gameObject.GetComponents<MonoBehaviour>())
-        {
-            var m = Messages.Find(c.GetType(), ev.functionName, true);
-            if (m == null) continue;
-            var t = m.GetParameters().FirstOrDefault()?.ParameterType;
-            object arg = t == typeof(string) ? ev.stringParameter : t == typeof(AnimationEvent) ? ev : t == typeof(int) ? 0 : t == typeof(float) ? 0f : null;
-            Messages.Call(c, ev.functionName, arg, true);
-        }
+        foreach (var ev in done.events.OrderBy(e => e.time).ToList())
+            foreach (var c in gameObject.GetComponents<MonoBehaviour>()) Messages.Call(c, ev.functionName);
     }
 }
 
@@ -326,11 +311,7 @@ public sealed class AudioSource : Behaviour
         get => samplePos;
         set => samplePos = clip == null ? 0 : Math.Clamp(value, 0, Math.Max(0, clip.samples - 1));
     }
-    public float time
-    {
-        get => clip == null || clip.frequency == 0 ? 0f : (float)samplePos / clip.frequency;
-        set => timeSamples = clip == null ? 0 : (int)(value * clip.frequency);
-    }
+    public float time => clip == null || clip.frequency == 0 ? 0f : (float)samplePos / clip.frequency;
 
     public void Play()
     {

@@ -70,7 +70,6 @@ public static class Random
     internal static System.Random rng = new();
     public static void InitState(int seed) => rng = new System.Random(seed);
     public static int Range(int min, int maxExclusive) => min >= maxExclusive ? min : rng.Next(min, maxExclusive);
-    public static float Range(float min, float max) => min + (max - min) * (float)rng.NextDouble();
     public static float value => (float)rng.NextDouble();
 }
 
@@ -81,7 +80,6 @@ public static class Application
     internal static void SetDataPath(string path) =>
         Directory.CreateDirectory(folder = Path.GetFullPath(new[] { path, Environment.GetEnvironmentVariable("PROGRAM_DATA"), "Data" }.First(p => !string.IsNullOrEmpty(p))));
     public static string dataPath { get { if (folder == null) SetDataPath(null); return folder; } }
-    public static string persistentDataPath => dataPath;
     public static bool isFocused => Host.isFocused;
     public static int targetFrameRate { get; set; } = -1;
     public static void Quit() { Host.quitRequested = true; Console.WriteLine("[app] Quit"); }
@@ -119,8 +117,6 @@ public static class PlayerPrefs
 
     public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
     public static void SetInt(string key, int value) => Set(key, value);
-    public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
-    public static void SetFloat(string key, float value) => Set(key, value);
     public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
     public static void SetString(string key, string value) => Set(key, value ?? "");
     public static bool HasKey(string key) => Prefs.ContainsKey(key);
