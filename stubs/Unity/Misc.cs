@@ -110,7 +110,7 @@ public static class PlayerPrefs
 
     static Dictionary<string, object> Prefs => prefs ??= !File.Exists(FilePath) ? new()
         : (JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath)) ?? new())
-            .ToDictionary(kv => kv.Key, kv => kv.Value switch { long l => (int)l, double d => (float)d, _ => (object)(kv.Value?.ToString() ?? "") });
+            .ToDictionary(kv => kv.Key, kv => kv.Value switch { long l => (int)l, _ => (object)(kv.Value?.ToString() ?? "") });
     static void Set(string key, object value) { Prefs[key] = value; Save(); }
     static T Get<T>(string key, T def) => Prefs.TryGetValue(key, out var v) && v is T t ? t : def;
     static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(Prefs, Formatting.Indented));
