@@ -217,6 +217,7 @@ public class Closet : IBundle
         gameMode = GAMEMODE.OFF;
         pattern = PATTERN.OFF;
         isShowRate = true;
+        isCircleNote = false;
         isShowCharacterImage = true;
         hitType = SE_HIT.SNARE;
         skinID = SKIN_MEMBER.DEFAULT;

@@ -20,12 +20,12 @@ public class EditorTests : World
     static TMP_InputField Field(string name) => Find<TMP_InputField>(name);
     static EditNote[] Notes => UnityEngine.Object.FindObjectsOfType<EditNote>();
 
-    static void Song(bool isNew = false)
+    static void Song(bool isNew = false, short bits = 16)
     {
         Directory.CreateDirectory(Path.GetDirectoryName(PathOf("")));
         using BinaryWriter w = new BinaryWriter(File.Create(PathOf(MusicDB.AUDIO_FILE, "wav")));
         w.Write("RIFF".ToCharArray()); w.Write(6036); w.Write("WAVEfmt ".ToCharArray()); w.Write(16); w.Write((short)1); w.Write((short)1);
-        w.Write(1000); w.Write(2000); w.Write((short)2); w.Write((short)16); w.Write("data".ToCharArray()); w.Write(6000); w.Write(new byte[6000]);
+        w.Write(1000); w.Write(1000 * bits / 8); w.Write((short)(bits / 8)); w.Write(bits); w.Write("data".ToCharArray()); w.Write(6000); w.Write(new byte[6000]);
         if (!isNew)
             File.WriteAllText(PathOf(MusicDB.INFO_FILE), JsonUtility.ToJson(new MusicInfo { title = "t", artist = "a", bpm = 120, version = "1" }));
         Sheet("s Messi", N(0, 250), N(1, 500), N(2, 1000, 1500), N(3, 2000));
@@ -71,7 +71,7 @@ public class EditorTests : World
     [Fact]
     public void NewSongInfoRefusesEmptyFieldsAndZeroBpmElseSavesAtOnce()
     {
-        Song(true);
+        Song(true, 24);
         Open("song");
         Input("Tab", "LeftShift+Tab", "Tab");
         Assert.Equal(("기본 정보 입력: song", false, "Artist"), (Text("InfoWindow"), Shows("InfoCancel"), EventSystem.current.currentSelectedGameObject.name));
@@ -89,7 +89,7 @@ public class EditorTests : World
         }
         Field("Bpm").text = "150";
         Input("Return");
-        Assert.Equal((false, 150, "0.0", 3, BEAT_METER.BEAT3), (Shows("InfoPanel") || Shows("PopupPanel"), Info.bpm, Info.version, Info.time, Info.beatMeter));
+        Assert.Equal((false, 150, "0.0", 2, BEAT_METER.BEAT3), (Shows("InfoPanel") || Shows("PopupPanel"), Info.bpm, Info.version, Info.time, Info.beatMeter));
     }
 
     [Fact]

@@ -26,6 +26,8 @@ namespace Program.Tests
             sheet.ChangeFileName("hard");
             sheet.Maker = "lordetra";
             Assert.True(sheet.IsChange);
+            Assert.ThrowsAny<IOException>(() => sheet.Save("missing"));
+            Assert.True(sheet.IsChange);
             sheet.Save("song");
             Assert.False(sheet.IsChange);
             Assert.DoesNotContain("lordetra", File.ReadAllText(Paths.GetMusicFilePath("song", "hard", "txt")));
@@ -74,7 +76,7 @@ namespace Program.Tests
         [Fact]
         public void AStoryIsSplitIntoRowsByTheStateThatStartsThem()
         {
-            Story story = new Story("제목\nIntro,아이네,안녕@하세요,L,a,b,bg,v\n,징버거,반가워,R,c,d,bg,v\nClear,릴파,끝,,e,f,bg,v");
+            Story story = new Story("제목\nIntro,아이네,안녕@하세요,L,a,b,bg,v\n,징버거,반가워,R,c,d,bg,v\nClear,릴파,끝,,e,f,bg,v\n");
 
             Assert.Empty(story.storyRows[STORY_STATE.None]);
             Assert.Equal(2, story.storyRows[STORY_STATE.Intro].Length);

@@ -452,6 +452,7 @@ public class Story {
         STORY_STATE last = STORY_STATE.None;
         // 첫줄은 제목.
         for(int i = 1; i < str.Length ; i++) {
+            if(string.IsNullOrWhiteSpace(str[i])) continue;
             string[] args = str[i].Split(',');
             if(!string.IsNullOrEmpty(args[0])) {
                 storyRows.Add(last, row.ToArray());

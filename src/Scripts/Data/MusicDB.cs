@@ -76,6 +76,7 @@ public static class MusicDB
                         {
                             case 8: data[i] = (reader.ReadByte() - 128) / 128f; break;
                             case 16: data[i] = reader.ReadInt16() / 32768f; break;
+                            case 24: data[i] = (reader.ReadUInt16() | reader.ReadSByte() << 16) / 8388608f; break;
                             default: data[i] = reader.ReadInt32() / 2147483648f; break;
                         }
                     }

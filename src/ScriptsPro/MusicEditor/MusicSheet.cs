@@ -100,13 +100,13 @@ public class MusicSheet
 
     public void Save(string folder)
     {
-        IsChange = false;
         using (StreamWriter writer = new StreamWriter(Paths.GetMusicFilePath(folder, this.data.fileName, "txt"), false))
         {
             string json = JsonUtility.ToJson(data, true);
             json = CryptManager.Encrypt(json);
             writer.Write(json);
         }
+        IsChange = false;
     }
 
     public bool Load(string folder, string fileName)

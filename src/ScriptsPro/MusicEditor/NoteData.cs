@@ -33,11 +33,11 @@ public struct NoteData
 
     public override bool Equals(object obj)
     {
-        return base.Equals(obj);
+        return obj is NoteData other && this == other;
     }
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return ((int)headMilliSec, (int)tailMilliSec, index, type).GetHashCode();
     }
 }

@@ -72,6 +72,7 @@ public class EditSliderUI : Singleton<EditSliderUI>, IPointerDownHandler, IDragH
 
     private void ChangeSlider()
     {
+        if (!slider.interactable) return;
         Vector3 position = sliderRect.InverseTransformPoint(Input.mousePosition);
         slider.value = Mathf.Clamp((position.x + 960f), 0f, 1920f) / 1920f;
         Music.Instance.OnChangeMusicSlide(slider.value);
