@@ -58,7 +58,7 @@ public abstract class SaveBundle<T> : ScriptableObject where T : class, IBundle,
             Save();
         }
         this.value = LoadFromJson();
-        value.RegestedEvent(Save, Load);
+        value.RegisterEvent(Save, Load);
     }
 
     /// <summary>
@@ -176,7 +176,7 @@ public class Closet : IBundle
         return isApplyCardModes[(int)mode] && tallarexCard.Count > 0;
     }
 
-    public void RegestedEvent(Action onSave, Action onLoad)
+    public void RegisterEvent(Action onSave, Action onLoad)
     {
         this.onSave = onSave;
         this.onLoad = onLoad;
@@ -586,6 +586,6 @@ public class ClosetBundle : SaveBundle<Closet>
             base.Load();
 
         value.Copy(LoadFromJson());
-        value.RegestedEvent(Save, Load);
+        value.RegisterEvent(Save, Load);
     }
 }

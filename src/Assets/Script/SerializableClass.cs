@@ -523,5 +523,5 @@ public class StorySaveData : IBundle {
     [Header("Exist")]
     public bool isStoryData;
 
-    public void RegestedEvent(Action save, Action load) { }
+    public void RegisterEvent(Action save, Action load) { }
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public interface IBundle
 {
-    void RegestedEvent(Action onSave, Action onLoad);
+    void RegisterEvent(Action onSave, Action onLoad);
 }
 
 public class StoryBundle : SaveBundle<StorySaveData>

@@ -7,7 +7,7 @@ public static class CustomMethod
     /// <summary>
     /// 패널을 좌우로 뒤집습니다.
     /// </summary>
-    public static void FilpLocalX(Transform target, bool isFlip)
+    public static void FlipLocalX(Transform target, bool isFlip)
     {
         Vector3 scale = target.localScale;
         scale.x = isFlip ? -Mathf.Abs(scale.x) : Mathf.Abs(scale.x);

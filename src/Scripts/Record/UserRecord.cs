@@ -24,7 +24,7 @@ namespace Lordetra
 
         private Action onSave;
 
-        public void RegestedEvent(Action onSave, Action onLoad)
+        public void RegisterEvent(Action onSave, Action onLoad)
         {
             this.onSave = onSave;
         }

@@ -36,7 +36,7 @@ public class OptionGear : MenuWindow
     public void OnUpdateGearPosition() 
     {
         int side = Setting.Instance.GetGearPosition(out float _);
-        CustomMethod.FilpLocalX(optionPanel, side == 2);
+        CustomMethod.FlipLocalX(optionPanel, side == 2);
         gearPreview.OnUpdatePreviewPosition();
     }
 

@@ -5,7 +5,7 @@ using UnityEngine.Events;
 
 /// <summary>
 /// 키보드로 조작하는 버튼 창. 위아래로 버튼을 고르고, 좌우는 선택된 버튼에, Return은 제출로 보냅니다.
-/// Escape나 athorCloseKeys는 onClose를 부릅니다. 가장 나중에 열린 창만 팝업이 없을 때 입력을 받고, 다시 맨 위가 되면 잠시 기다립니다.
+/// Escape나 otherCloseKeys는 onClose를 부릅니다. 가장 나중에 열린 창만 팝업이 없을 때 입력을 받고, 다시 맨 위가 되면 잠시 기다립니다.
 /// </summary>
 public class MenuWindow : MonoBehaviour
 {
@@ -18,7 +18,7 @@ public class MenuWindow : MonoBehaviour
     [SerializeField]
     private UnityEvent onClose = new UnityEvent();
 
-    protected KeyCode[] athorCloseKeys = new KeyCode[0];
+    protected KeyCode[] otherCloseKeys = new KeyCode[0];
     protected int firstIndex = 0;
     protected float inputDelayTime { get; private set; }
     protected bool isLockUpdate = false;
@@ -60,7 +60,7 @@ public class MenuWindow : MonoBehaviour
 
         if ((inputDelayTime -= Time.deltaTime) > 0 || isLockUpdate || !Input.anyKeyDown) return;
 
-        if (Input.GetKeyDown(KeyCode.Escape) || athorCloseKeys.Any(key => Input.GetKeyDown(key)))
+        if (Input.GetKeyDown(KeyCode.Escape) || otherCloseKeys.Any(key => Input.GetKeyDown(key)))
         {
             onClose.Invoke();
         }

@@ -7,7 +7,7 @@ public class MainRandomLevel : MenuWindow
     [SerializeField] private Toggle[] levelToggles = null;
 
     public static MainRandomLevel Instance { get; private set; }
-    protected void Start() => athorCloseKeys = new KeyCode[] { KeyCode.Return };
+    protected void Start() => otherCloseKeys = new KeyCode[] { KeyCode.Return };
 
     protected void OnEnable()
     {

@@ -12,7 +12,7 @@ public class MainSort : MenuWindow
     private bool originOrder;
     private SORTER selectedType;
 
-    protected void Start() => athorCloseKeys = new KeyCode[] { KeyCode.F4 };
+    protected void Start() => otherCloseKeys = new KeyCode[] { KeyCode.F4 };
 
     protected void OnEnable()
     {
