@@ -288,7 +288,7 @@ public class Closet : IBundle
     /// <param name="type">확인할 타격음</param>
     public bool IsHaveItem(SE_HIT type)
     {
-        if (type == SE_HIT.RANDOM || type == 0)
+        if (type == SE_HIT.RANDOM || type == SE_HIT.SNARE)
             return true;
 
         return lordetraItemList.Contains(string.Format("{0}{1}", ID_HIT, type));
@@ -300,7 +300,7 @@ public class Closet : IBundle
     /// <param name="type">확인할 스킨</param>
     public bool IsHaveItem(SKIN_MEMBER type)
     {
-        if (type == SKIN_MEMBER.RANDOM || type == 0)
+        if (type == SKIN_MEMBER.RANDOM || type == SKIN_MEMBER.DEFAULT)
             return true;
 
         return lordetraItemList.Contains(string.Format("{0}{1}", ID_SKIN, type));
@@ -366,7 +366,7 @@ public class Closet : IBundle
                     gameMode--;
                     return true;
                 }
-                else if (gameMode < (GAMEMODE)2 & !isLeft)
+                else if (gameMode < GAMEMODE.AUTO & !isLeft)
                 {
                     gameMode++;
                     return true;
@@ -378,7 +378,7 @@ public class Closet : IBundle
                     pattern--;
                     return true;
                 }
-                else if (pattern < (PATTERN)2 & !isLeft)
+                else if (pattern < PATTERN.RANDOM & !isLeft)
                 {
                     pattern++;
                     return true;
@@ -426,7 +426,7 @@ public class Closet : IBundle
                     hitType--;
                     return true;
                 }
-                else if (hitType < (SE_HIT)5 & !isLeft)
+                else if (hitType < SE_HIT.WOOD & !isLeft)
                 {
                     hitType++;
                     return true;
@@ -438,7 +438,7 @@ public class Closet : IBundle
                     skinID--;
                     return true;
                 }
-                else if (skinID < (SKIN_MEMBER)7 & !isLeft)
+                else if (skinID < SKIN_MEMBER.WAKGOOD & !isLeft)
                 {
                     skinID++;
                     return true;
@@ -457,12 +457,12 @@ public class Closet : IBundle
             case CLOSET_OPTION.MODE:
                 result = new string[] { "일반", "플러스", "오토" }[(int)gameMode];
                 isLeft = gameMode > 0;
-                isRight = gameMode < (GAMEMODE)2;
+                isRight = gameMode < GAMEMODE.AUTO;
                 break;
             case CLOSET_OPTION.PATTERN:
                 result = new string[] { "OFF", "미러", "랜덤" }[(int)pattern];
                 isLeft = pattern > 0;
-                isRight = pattern < (PATTERN)2;
+                isRight = pattern < PATTERN.RANDOM;
                 break;
             case CLOSET_OPTION.RATE:
                 result = isShowRate ? "출력" : "미출력";
