@@ -27,17 +27,16 @@ public class GoogleSheetManager : MonoBehaviour
                 else
                     id.Append((char)UnityEngine.Random.Range(97, 122));
             }
-            var temp = id + UnityEngine.Random.Range(0, 9999).ToString();
-            PlayerPrefs.SetString("USER_ID", temp);
+            PlayerPrefs.SetString("USER_ID", id + UnityEngine.Random.Range(0, 9999).ToString());
         }
 
         UserRecordSheet toSend = new UserRecordSheet();
         toSend.id = PlayerPrefs.GetString("USER_ID");
         toSend.jsons = SplitCount(JsonUtility.ToJson(new UserRecordLow(BundlePackage.userRecord)), 4500);
         WebMessage webMsg = new WebMessage() { msg = "Upload", value = toSend };
-        WWWForm formDat = new WWWForm();
-        formDat.AddField("json", JsonUtility.ToJson(webMsg));
-        using (UnityWebRequest request = UnityWebRequest.Post(PlayerPrefs.GetString("RECORD_URL", URL), formDat))
+        WWWForm form = new WWWForm();
+        form.AddField("json", JsonUtility.ToJson(webMsg));
+        using (UnityWebRequest request = UnityWebRequest.Post(PlayerPrefs.GetString("RECORD_URL", URL), form))
         {
             yield return request.SendWebRequest();
         }

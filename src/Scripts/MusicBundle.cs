@@ -86,10 +86,9 @@ public abstract class MusicBundle
 
         if (this.hidden != null && !User.Instance.isStoryMode)
         {
-            bool isHide = false;
             DateTime time = DateTime.Now;
             //숨김곡은 10%의 확률로 등장하며, 4월 1일에는 항상 등장합니다.
-            isHide = UnityEngine.Random.Range(0, 10) == UnityEngine.Random.Range(0, 10);
+            bool isHide = UnityEngine.Random.Range(0, 10) == UnityEngine.Random.Range(0, 10);
             if (time.Month == 4 && time.Day == 1)
                 isHide = true;
            

@@ -54,7 +54,7 @@ public class Setting : ScriptableObject {
                 // 전체화면 상태
                 instance.DisplayMode = (DISPLAY_MODE)PlayerPrefs.GetInt(KEY_DISPLAY_MODE, 0);
                 Resolution[] resolutions = Screen.resolutions.Distinct().Reverse().ToArray();
-                System.Collections.Generic.List<Resolution> resolutionList = new System.Collections.Generic.List<Resolution>();
+                List<Resolution> resolutionList = new List<Resolution>();
                 foreach(Resolution r in resolutions) {
                     int width = r.width;
                     int height = r.height;

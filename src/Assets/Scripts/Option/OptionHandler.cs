@@ -35,7 +35,7 @@ public class OptionHandler : Singleton<OptionHandler>
 
     private void OpenOption()
     {
-        if (Option.Show(optionType, new System.Action<string>(CloseOption)))
+        if (Option.Show(optionType, CloseOption))
             onOpenPause?.Invoke();
     }
 

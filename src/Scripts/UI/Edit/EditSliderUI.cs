@@ -30,7 +30,7 @@ public class EditSliderUI : Singleton<EditSliderUI>, IPointerDownHandler, IDragH
     private void Update()
     {
         if (!music.isSetMusic) return;
-        timeText.text = TimeSpan.FromSeconds((float)music.currentSec).ToString(@"mm\:ss\:fff");
+        timeText.text = TimeSpan.FromSeconds(music.currentSec).ToString(@"mm\:ss\:fff");
         slider.interactable = !music.isPlaying;
         slider.value = (float)music.currentSample / (float)music.maxSample;
     }

@@ -36,7 +36,7 @@ public class SheetCutter : MonoBehaviour
 
     private void NoteCutting()
     {
-        int tempCount = bundle.sheet.notes.Length;
+        int beforeCount = bundle.sheet.notes.Length;
         double notePerMilliSec = Music.Instance.notePerMilliSec;
 
         List<NoteData> fList = new List<NoteData>();
@@ -69,6 +69,6 @@ public class SheetCutter : MonoBehaviour
 
         bundle.sheet.notes = rstList.ToArray();
         bundle.sheet.Save(folderName);
-        Debug.Log("노트 커팅 완료! : " + (tempCount - bundle.sheet.notes.Length));
+        Debug.Log("노트 커팅 완료! : " + (beforeCount - bundle.sheet.notes.Length));
     }
 }
